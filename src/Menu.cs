@@ -146,6 +146,8 @@ void Start(){
 	Social.localUser.Authenticate ((bool success) => {
 	});
 
+    LoadDataFromWebsite();
+
     ready = true;
     // Remembers the language this scene was built with; Update compares against it to notice a
     // change made elsewhere and reload the menu.
@@ -525,12 +527,30 @@ public void LoadDataFromWebsite(){
     ban_list = new WWW("http://www.game-site.example/blacklist.txt");
 }
 
+/// <summary>
+/// The message for the menu language: Russian and Portuguese have their own, every other language reads English.
+/// </summary>
+private WWW MessageOfTheDayForLanguage(){
+    if(menu_language == "Russian"){
+        return russian_message_of_the_day;
+    } else if(menu_language == "Portuguese"){
+        return portuguese_message_of_the_day;
+    }
+    return english_message_of_the_day;
+}
+
 private void CheckForNewMessageOfTheDay(){
-    
+    WWW message = MessageOfTheDayForLanguage();
+    if(!new_message_of_the_day_available && message != null && message.isDone && message.error == null && message.text != string.Empty && message.text != GameData.previous_message_of_the_day){
+        new_message_of_the_day_available = true;
+        message_of_the_day_button.SetActive(true);
+    }
 }
 
 public void ShowMessageOfTheDay(){
-    
+    PlayButtonSound();
+    message_of_the_day_text.text = MessageOfTheDayForLanguage().text;
+    message_of_the_day.SetActive(true);
 }
 
 /// <summary>

@@ -1069,9 +1069,8 @@ public class Rules : MonoBehaviour {
 				SecondEnemy = true;
 			}
 		}
-		// The max is exclusive and the argument is already Length - 1, so the last entry of
-		// Backgrounds is never chosen.
-		Backgrounds [UnityEngine.Random.Range (0, Backgrounds.Length - 1)].SetActive (true);
+		// Integer Random.Range excludes its max, so Length lets every background come up.
+		Backgrounds [UnityEngine.Random.Range (0, Backgrounds.Length)].SetActive (true);
 		Camera.main.backgroundColor = new Color (UnityEngine.Random.Range (0.2f, 0.5f), UnityEngine.Random.Range (0.2f, 0.5f), UnityEngine.Random.Range (0.2f, 0.5f), UnityEngine.Random.Range (0.1f, 0.5f));
 		// Difficulty rises each load: +0.25 below 8, +0.15 from 8 to 9, +0.1 from 9 to 10, then
 		// +0.01. From 0, reaching 8 takes 32 duels.

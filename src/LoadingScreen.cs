@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadingScreen : MonoBehaviour {
+
+	void Awake (){
+		DontDestroyOnLoad (gameObject);
+	}
+
+	public void LoadLevel (int level){
+		SceneManager.LoadScene (level, LoadSceneMode.Single);
+	}
+}
