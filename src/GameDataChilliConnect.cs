@@ -81,7 +81,7 @@ public class GameDataChilliConnect : MonoBehaviour
     {
         // This DNS lookup runs synchronously on the main thread before the coroutine first yields,
         // so Start waits until it returns.
-        IPHostEntry hosts = Dns.GetHostEntry("connect.chilliconnect.com");
+        IPHostEntry hosts = LookUpBackend();
         Debug.Log(hosts.AddressList.Length);
 
         // The result is read once, at startup, and decides whether this session logs in or stays
@@ -126,12 +126,27 @@ public class GameDataChilliConnect : MonoBehaviour
     }
 
     /// <summary>
+    /// Dns.GetHostEntry throws when the name cannot be resolved; that reads as no addresses, so the offline branches run.
+    /// </summary>
+    static IPHostEntry LookUpBackend()
+    {
+        try
+        {
+            return Dns.GetHostEntry("connect.chilliconnect.com");
+        }
+        catch (System.Net.Sockets.SocketException)
+        {
+            return new IPHostEntry { AddressList = new IPAddress[0] };
+        }
+    }
+
+    /// <summary>
     /// Refreshes the connection flags and the two Menu notices; it runs beside Initialise from the
     /// first frame.
     /// </summary>
     IEnumerator StartPing()
     {
-        IPHostEntry hosts = Dns.GetHostEntry("connect.chilliconnect.com");
+        IPHostEntry hosts = LookUpBackend();
 
         if (hosts.AddressList.Length > 0)
         {

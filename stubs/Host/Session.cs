@@ -306,7 +306,7 @@ namespace Host
 			{
 				string[] parts = rule.Split(':');
 				Transform parent = made.First(g => g.name == parts[0]).transform;
-				foreach (GameObject g in Matching(made, parts[1])) g.transform.parent = parent;
+				foreach (GameObject g in Matching(made, parts[1]).Where(g => g.transform != parent)) g.transform.parent = parent;
 				panels.Add(parts[0]);
 			}
 			foreach (GameObject g in Matching(made, inactive)) { g.active = false; panels.Add(g.name); }

@@ -169,10 +169,11 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		internal bool Overlaps(Collider2D other)
+		/// <summary>Whether this box, swept over the move, meets the other box.</summary>
+		internal bool Overlaps(Collider2D other, Vector3 move)
 		{
-			Vector3 a = transform.position, b = other.transform.position, sa = transform.localScale, sb = other.transform.localScale;
-			return Math.Abs(a.x - b.x) * 2 < Math.Abs(sa.x) + Math.Abs(sb.x) && Math.Abs(a.y - b.y) * 2 < Math.Abs(sa.y) + Math.Abs(sb.y);
+			Vector3 a = transform.position + move / 2, b = other.transform.position, sa = transform.localScale, sb = other.transform.localScale;
+			return Math.Abs(a.x - b.x) * 2 < Math.Abs(sa.x) + Math.Abs(move.x) + Math.Abs(sb.x) && Math.Abs(a.y - b.y) * 2 < Math.Abs(sa.y) + Math.Abs(move.y) + Math.Abs(sb.y);
 		}
 	}
 
