@@ -118,6 +118,7 @@ private List<GameObject> achievement_texts = new List<GameObject>();
 /// m_gameDataChilliConnect and m_gameData stay null here.
 /// </summary>
 void Start(){
+    bool reopen_settings = GameData.language_switched;
 	if(GameObject.Find("GameData")){
 		m_gameDataChilliConnect = GameObject.Find("GameData").GetComponent<GameDataChilliConnect>();
         m_gameDataChilliConnect.m_menu = this;
@@ -237,9 +238,13 @@ void Start(){
         ShowGuestPanel();
     }
 
-    // Hidden last, so the settings panel opened by the language-switch branch above is closed
-    // again before the first frame.
-    settings.SetActive(false);
+    // Decided last, after the branches above have set the main menu: a language switch reopens on
+    // settings, any other visit on the main menu.
+    if(reopen_settings){
+        main_menu.SetActive(false);
+    } else {
+        settings.SetActive(false);
+    }
 }
 
 void Update(){

@@ -177,6 +177,8 @@ namespace Host
 
 			Rules rules = new GameObject("Rules").AddComponent<Rules>();
 			rules.Player = player;
+			rules.DrawTimer = rules.ResetTimer = rules.EnemyMissedTimer = rules.DeathScreenTimer = rules.InnocentTimer = 2;
+			rules.SlomoTimer = rules.SlomoTimerReset = 1;
 			rules.playerBullet = Prefab("P_Bullet", new Vector3(0.3f, 0.1f), typeof(Rigidbody2D), typeof(Collider2D), typeof(P_Bullet), typeof(TrailRenderer));
 			rules.playerBullet.GetComponent<Rigidbody2D>().isKinematic = true;
 			rules.pBullet = rules.playerBullet.GetComponent<P_Bullet>();
