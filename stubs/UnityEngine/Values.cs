@@ -25,7 +25,6 @@ namespace UnityEngine
 		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-		public Vector3 normalized { get { float m = magnitude; return m > 0 ? this / m : this; } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
@@ -37,7 +36,7 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		public float x, y, z, w;
+		public float w;
 		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
 	}
 
@@ -50,8 +49,8 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { None, Escape }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, WP8Player }
-	public enum SystemLanguage { English, Portuguese, Russian, Unknown }
+	public enum TouchPhase { Began, Ended }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, WP8Player }
+	public enum SystemLanguage { English, Portuguese, Russian }
 	public enum ForceMode2D { Force, Impulse }
 }
