@@ -14,7 +14,7 @@ public class GameData : MonoBehaviour, IStoreListener {
 	public static int[] achievements_progress = new int[49];
 	public static string previous_message_of_the_day;
 	public static string message_of_the_day_shown;
-	public static string nickname;
+	public static string nickname { get { return PlayerPrefs.GetString ("UserName"); } }
 	public static int level;
 	public static float experience;
 	public static float difficulty;
@@ -128,7 +128,6 @@ public class GameData : MonoBehaviour, IStoreListener {
 		for (int i = 0; i < achievements_progress.Length; i++) {
 			achievements_progress [i] = PlayerPrefs.GetInt ("AchievementProgress_" + i);
 		}
-		nickname = PlayerPrefs.GetString ("UserName");
 	}
 
 	public static void SaveDeviceData (){

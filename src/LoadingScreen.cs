@@ -8,6 +8,7 @@ public class LoadingScreen : MonoBehaviour {
 	}
 
 	public void LoadLevel (int level){
+		GameData.UnPause ();
 		SceneManager.LoadScene (level, LoadSceneMode.Single);
 	}
 }

@@ -5,6 +5,14 @@ public class P_Bullet : MonoBehaviour {
 
 	public string ammo;
 
+	void Start (){
+		// The equipped trail is a child named after it; "Default" has none and keeps the plain trail.
+		Transform trail = transform.Find (GameData.equipped_trail);
+		if (trail != null) {
+			trail.gameObject.SetActive (true);
+		}
+	}
+
 	void OnTriggerEnter2D (Collider2D coll){
 		Rules rules = FindObjectOfType<Rules> ();
 		if (coll.tag == "E_Torso" || coll.tag == "E_Head" || coll.tag == "E_Leg" || coll.tag == "E_Hand") {
@@ -38,10 +46,13 @@ public class P_Bullet : MonoBehaviour {
 			Destroy (coll.gameObject);
 			Destroy (gameObject);
 		} else if (coll.tag == "Bottle") {
-			GameData.max_bottles += 1;
-			rules.smashedBottle = true;
-			if (GameData.max_bottles >= HundredBottles) {
-				rules.hitHundredBottles = true;
+			// Bottles smashed after the player died are not counted: the Bottles board is already sent.
+			if (!rules.Player.Dead) {
+				GameData.max_bottles += 1;
+				rules.smashedBottle = true;
+				if (GameData.max_bottles >= HundredBottles) {
+					rules.hitHundredBottles = true;
+				}
 			}
 			Destroy (coll.gameObject);
 			Destroy (gameObject);

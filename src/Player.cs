@@ -20,8 +20,9 @@ public class Player : MonoBehaviour {
 	}
 
 	void Update (){
-		// In Survival the player gets one shot per duel; elsewhere every tap fires.
-		if (Input.GetMouseButtonDown (0) && !Dead && !GameData.pause && !(ShotMade && SceneManager.GetActiveScene ().name == "Survival")) {
+		// In Survival the player gets one shot per duel; elsewhere every tap fires. Nothing fires on the result or death screen.
+		if (Input.GetMouseButtonDown (0) && !Dead && !GameData.pause && !(ShotMade && SceneManager.GetActiveScene ().name == "Survival")
+			&& !rules.restartNotification.activeSelf && !rules.DeathScreen.activeSelf) {
 			Shoot ();
 		}
 	}

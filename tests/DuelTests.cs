@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Survival (scene 2) and Bottles (scene 4). Each scene's dice are fixed by seeding Random just before it loads; seeds:
-/// 0 and 5 the enemy shoots the player, 1 a slow-motion duel, 2 and 13 an innocent, 4 a plain duel, 18 the enemy misfires,
+/// 0 and 5 the enemy shoots the player, 1 a slow-motion duel, 2 and 13 an innocent, 4 a plain duel (its lowest decoration token at y < 0), 18 the enemy misfires,
 /// 20 an innocent with one token in the air (and, in Bottles, 4 throws a bottle that a tap hits).</summary>
 public class DuelTests
 {
@@ -46,6 +46,7 @@ public class DuelTests
 	{
 		Game game = Play(1);
 		Rules r = R;
+		Assert.Contains("Record=Johnny tries to beat the record.", game.Log.ToString());
 		Assert.Equal(1, GameData.wave);
 		Assert.Equal(1.25f, GameData.difficulty, 3);
 		Assert.Equal("1", r.DeulNum.text);
@@ -128,6 +129,8 @@ public class DuelTests
 		Until(game, "restartNotification");
 		Assert.True(r.Enemy.Innocent && r.Enemy.ShotMade && !r.Enemy.Dead && !r.Player.Dead);
 		Assert.Equal(1, GameData.score);
+		game.Do("tap 640 360");
+		Assert.Equal(0, GameData.shots_made);
 		Assert.True(GameData.experience > 10);
 		Load(game, 18, "press NextDuelButton");
 		r = R;
@@ -189,6 +192,10 @@ public class DuelTests
 		game.Do("press OpenBulletShop");
 		Assert.False(Game.Visible("Lock02") || Game.Visible("Lock05"));
 		Assert.True(Game.Visible("Lock10") && Game.Visible("Lock12"));
+		GameData.experience = 1000;
+		game.Do("wait 0.1", "key Escape", "wait 0.1");
+		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+		Assert.False(GameData.pause || Time.timeScale < 1);
 	}
 
 	[Fact]
@@ -276,7 +283,8 @@ public class DuelTests
 		Assert.Equal("HeartBullet", GameData.equipped_trail);
 		Load(game, 4, "press NextDuelButton");
 		Assert.True(Game.Visible("witchwitch"));
-		Assert.Equal("HeartBullet", GameData.equipped_trail);
+		game.Do("tap E_Torso");
+		Assert.True(Game.Visible("HeartBullet") && !Game.Visible("ShadowBullet"));
 	}
 
 	[Fact]
@@ -326,6 +334,7 @@ public class DuelTests
 		Assert.True(Game.Visible("tutorial"));
 		game.Do("wait 5");
 		Assert.False(R.Enemy.DecisionMade);
+		Assert.Equal(0, GameData.fame_tokens);
 		game.Do("press HideTutorial");
 		Assert.False(Game.Visible("tutorial") || GameData.pause);
 		Assert.Equal("True", GameData.m_TutorialShown);
@@ -419,6 +428,9 @@ public class DuelTests
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.False(Game.Visible("repeat_canvas"));
 		Until(game, "repeat_canvas", 10);
+		GameObject late = Object.Instantiate(Object.FindObjectOfType<ThrowingBottles>().bottleToClone, new Vector3(10, 5), Quaternion.identity);
+		Object.Instantiate(r.playerBullet, late.transform.position, Quaternion.identity);
+		game.Do("wait 0.1");
 		Assert.Equal("ExplosiveAmmo", GameData.equipped_ammo);
 		Assert.Equal(0, GameData.max_bottles);
 		Assert.Equal(1, Board(game, "Bottles"));

@@ -41,7 +41,17 @@ namespace Host
 		{
 			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return;
-			string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : "";
+			try { Do(words, words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : ""); }
+			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is IndexOutOfRangeException || e is ArgumentException)
+			{
+				output.WriteLine("Form: " + string.Join(", ", Forms.Where(form => form.Split(' ')[0] == words[0])));
+			}
+		}
+
+		static readonly string[] Forms = { "wait SECONDS", "press METHOD [ARG]", "type FIELD TEXT", "tap X Y", "tap OBJECT", "swipe Y1 Y2", "key Escape", "show", "quit" };
+
+		void Do(string[] words, string rest)
+		{
 			switch (words[0])
 			{
 				case "wait":
@@ -76,7 +86,7 @@ namespace Host
 					Application.Quit();
 					break;
 				default:
-					output.WriteLine("Commands: wait SECONDS, press METHOD [ARG], type FIELD TEXT, tap X Y, tap OBJECT, swipe Y1 Y2, key Escape, show, quit");
+					output.WriteLine("Commands: " + string.Join(", ", Forms));
 					break;
 			}
 		}
@@ -169,7 +179,8 @@ namespace Host
 			camera.transform.position = new Vector3(7.5f, 5, -10);
 			new GameObject("Music") { tag = "Music" }.AddComponent<AudioSource>();
 			foreach (string sound in new[] { "Click", "Coin", "Cheer" }) Sound(sound);
-			Box("Floor", "Floor", new Vector3(7.5f, -0.5f), new Vector3(200, 1));
+			// The floor lies under the lowest decoration tokens (y = -3), so none of them touches it at the start.
+			Box("Floor", "Floor", new Vector3(7.5f, -4), new Vector3(200, 1));
 
 			Player player = Box("Player", "Player", new Vector3(0, 1.5f), new Vector3(1, 3)).AddComponent<Player>();
 			player.Body = player.gameObject;
@@ -182,6 +193,8 @@ namespace Host
 			rules.playerBullet = Prefab("P_Bullet", new Vector3(0.3f, 0.1f), typeof(Rigidbody2D), typeof(Collider2D), typeof(P_Bullet), typeof(TrailRenderer));
 			rules.playerBullet.GetComponent<Rigidbody2D>().isKinematic = true;
 			rules.pBullet = rules.playerBullet.GetComponent<P_Bullet>();
+			foreach (string trail in new[] { "RainbowBullet", "HeartBullet", "ShadowBullet" })
+				Add(Part(trail, Vector3.zero, rules.playerBullet), typeof(TrailRenderer)).gameObject.active = false;
 			rules.GainLoss = Token(0);
 			rules.GainLoss.SetActive(false);
 			rules.PlayerFollowPart = Part("PlayerFollowPart", player.transform.position, player.gameObject);

@@ -107,6 +107,7 @@ namespace UnityEngine
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		public Quaternion rotation = Quaternion.identity;
 		public Transform parent;
+		public Transform Find(string name) { return Runtime.objects.Select(g => g.transform).FirstOrDefault(t => t.parent == this && t.name == name); }
 	}
 
 	public class RectTransform : Transform { }
