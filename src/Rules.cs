@@ -1743,7 +1743,7 @@ public class Rules : MonoBehaviour {
 			// Level-up pauses the game, resets experience to 0.1 rather than carrying over the
 			// excess, and raises the level by exactly one. A single frame can therefore never skip
 			// a level. The game stays paused until IncreaseBulletSpeed or IncreaseLuckSkill calls
-			// UnPause.
+			// UnPause, or a level load (LoadingScreen.LoadLevel) does.
 			if (GameData.experience >= 1000) {
 				string lvlNum = "Level Up";
 				Analytics.CustomEvent (lvlNum, new Dictionary<string, object>
