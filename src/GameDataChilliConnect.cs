@@ -255,9 +255,9 @@ public class GameDataChilliConnect : MonoBehaviour
                 SetGuestDetails(m_menu.guest_player_nickname.text);
             }
 
-            // A saved UserName without an Email marks a guest account, so its name is sent again
-            // under the new login.
-            if (PlayerPrefs.HasKey("UserName") == true && PlayerPrefs.HasKey("Email") == false)
+            // A saved UserName with an empty or no Email marks a guest account, so its name is sent
+            // again under the new login.
+            if (PlayerPrefs.HasKey("UserName") == true && PlayerPrefs.GetString("Email") == string.Empty)
             {
                 SetGuestDetails(PlayerPrefs.GetString("UserName"));
             }
@@ -340,6 +340,9 @@ public class GameDataChilliConnect : MonoBehaviour
            (LogInUsingChilliConnectRequest loginRequest, LogInUsingChilliConnectError error) =>
            {
                Debug.LogError(error.ErrorDescription);
+               // Rejected credentials are replaced by a new account; without a connection
+               // AccountCreationFailed leaves the game on local data.
+               CreateNewAccount();
            });
     }
 
@@ -887,6 +890,9 @@ public class GameDataChilliConnect : MonoBehaviour
             (GetPlayerDataRequest request, GetPlayerDataError error) =>
             {
                 Debug.Log("An error occurred while getting player data: " + error.ErrorDescription);
+
+                // Play goes on from local prefs, as when the cloud has no save.
+                m_gameData.enabled = true;
             };
 
         List<string> keys = new List<string>() { "PlayerData" };

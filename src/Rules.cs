@@ -1245,7 +1245,7 @@ public class Rules : MonoBehaviour {
 			rainbowbul.GetComponent<ParticleSystem> ().startColor = new Color(1f,1f,1f,1f);
 			GameData.equipped_trail = "RainbowBullet";
 		} else {
-			rainbowbul.GetComponent<ParticleSystem> ().startColor = new Color(1f,1f,1f,0.03f);
+			rainbowbul.GetComponent<ParticleSystem> ().startColor = new Color(1f,1f,1f,0.3f);
 				}
 		if(PlayerPrefs.GetString("HeartBulletEnabled") == "Yes"){
 			heartbul.GetComponent<ParticleSystem> ().startColor = new Color(1f,1f,1f,1f);
@@ -1648,11 +1648,9 @@ public class Rules : MonoBehaviour {
 			// the player is alive.
 			if (!Player.Dead && GameData.experience >= 0) {
 				if (Enemy.Innocent && !Enemy.Dead && !restartNotification.activeSelf) {
-					// Innocent-enemy gain: operator precedence makes this 1/level added every
-					// frame plus 10/(level/2) scaled by deltaTime, so only the second term is
-					// per-second. At level 2 that is 0.5 per frame plus 10 per second; the
-					// per-frame part grows with frame rate.
-					GameData.experience += 1f / (GameData.level) + 10f / (GameData.level / 2f) * Time.deltaTime;
+					// Innocent-enemy gain: 1/level plus 10/(level/2) per second, so 10.5 per
+					// second at level 2 whatever the frame rate.
+					GameData.experience += (1f / (GameData.level) + 10f / (GameData.level / 2f)) * Time.deltaTime;
 					if (GameObject.Find ("Hearts").GetComponent<ParticleSystem> ().isPlaying == false) {
 						GameObject.Find ("Hearts").GetComponent<ParticleSystem> ().Play ();
 					}
@@ -2132,6 +2130,7 @@ public class Rules : MonoBehaviour {
 		purchaseSound.Play ();
 		BulletShop.SetActive (false);
 		Canvas.SetActive (true);
+		do_once3 = false;
 		CountAmmo ();
 		Translator.Translate ();
 	}
@@ -2178,8 +2177,8 @@ public class Rules : MonoBehaviour {
 		if (CurrentAmmoCounter != null && CurrentAmmoName != null) {
 			CurrentAmmoCounter.text = string.Empty;
 			if (GameData.equipped_ammo == "ExplosiveAmmo") {
-				// do_once3 sets the ammo name only once per scene, so a later type change keeps
-				// the first name until a reload. Default ammo clears it.
+				// do_once3 sets the ammo name once per choice in the shop (CloseBulletShop clears
+				// it). Default ammo clears the name.
 				if (!do_once3) {
 					CurrentAmmoName.text = "RAZOR AMMO";
 					do_once3 = true;

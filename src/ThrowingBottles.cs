@@ -45,18 +45,24 @@ public class ThrowingBottles : MonoBehaviour {
 		bottles = GameObject.FindGameObjectsWithTag ("Bottle");
 
 		if (!GameData.pause) {
+			bool near = false;
 			foreach (GameObject bullet in bullets) {
 				foreach (GameObject bottle in bottles) {
-					// Any bullet within 5 units of any bottle drops time to 0.05, but a later far
-					// pair in the same loop restores 1, so iteration order decides the result.
+					// Any bullet within 5 units of any bottle drops time to 0.05, and a far pair
+					// restores 1 only while no near pair has been found.
 					if (Vector3.Distance (bullet.transform.position, bottle.transform.position) <= 5f) {
 						Time.timeScale = 0.05f;
+						near = true;
 					} else {
-						if (Time.timeScale < 1f) {
+						if (Time.timeScale < 1f && !near) {
 							Time.timeScale = 1f;
 						}
 					}
 				}
+			}
+			// Once the near pair is gone, with no far pair left to restore it, 0.05 ends here.
+			if (!near && Time.timeScale == 0.05f) {
+				Time.timeScale = 1f;
 			}
 		}
 	}

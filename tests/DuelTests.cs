@@ -131,7 +131,7 @@ public class DuelTests
 		Assert.Equal(1, GameData.score);
 		game.Do("tap 640 360");
 		Assert.Equal(0, GameData.shots_made);
-		Assert.True(GameData.experience > 10);
+		Assert.InRange(GameData.experience, 10, 100); // 21 a second at level 1, whatever the frame rate
 		Load(game, 18, "press NextDuelButton");
 		r = R;
 		Until(game, "restartNotification");
@@ -422,6 +422,7 @@ public class DuelTests
 		game.Do("tap " + (int)at.x + " " + (int)at.y);
 		Assert.True(game.WaitFor(() => Time.timeScale == 0.05f, 1));
 		Assert.True(game.WaitFor(() => GameData.max_bottles == 1, 5));
+		Assert.True(game.WaitFor(() => Time.timeScale == 1, 1)); // the near pair is gone
 		Assert.Equal(1, GameData.achievements_progress[24]);
 		Assert.True(game.WaitFor(() => r.Player.Dead, 30));
 		Assert.True(r.bottleKill);

@@ -155,6 +155,18 @@ public class MenuTests
 		Assert.True(Game.Visible("main_menu"));
 		Assert.Equal("Anna", Game.Text("corner_player_nickname").text);
 		Assert.Equal(77, GameData.high_score);
+
+		game = new Game(server: first.Server, prefs: PrefsWith("CCId", id, "CCSecret", PlayerPrefs.GetString("CCSecret")));
+		for (int frame = 0; frame < 30 && !game.Log.ToString().Contains("Current ChilliConnectID"); frame++) game.Do("wait 0.033");
+		Game.Online(false); // the cloud data download fails after the login
+		Assert.Contains("An error occurred while getting player data", game.Do("wait 1"));
+		Assert.True(GameObject.Find("GameData").GetComponent<GameData>().enabled);
+
+		Game.Online(true);
+		new Game(prefs: PrefsWith("CCId", id, "CCSecret", "REJECTED", "UserName", "Anna")).Do("wait 1"); // a server that knows no such account
+		Assert.NotEqual(id, PlayerPrefs.GetString("CCId"));
+		Assert.True(Game.Visible("main_menu"));
+		Assert.Equal("Anna", Game.Text("corner_player_nickname").text);
 	}
 
 	[Fact]
