@@ -213,10 +213,10 @@ public class Rules : MonoBehaviour {
 	public GameObject buylivesfametokens_deathscreen;
 	public bool bulb_shot = false;
 
-	bool do_once_1 = false;
-	bool do_once_2 = false;
-	bool do_once3 = false;
-	bool do_once4 = false;
+	bool buy_lives_label_set = false;
+	bool continue_label_set = false;
+	bool ammo_name_set = false;
+	bool innocent_reward_paid = false;
 	public static int bottle_combo;
 	public GameObject lives_counter_ds;
 
@@ -253,8 +253,7 @@ public class Rules : MonoBehaviour {
 		AudioListener.pause = false;
 		CountAmmo ();
 		if(SceneManager.GetActiveScene ().name == "Survival"){
-			string nm = "Game Mode";
-			Analytics.CustomEvent (nm, new Dictionary<string, object>
+			Analytics.CustomEvent ("Game Mode", new Dictionary<string, object>
 			{
 				{ "Record", GameData.nickname + " tries to beat the record." }
 			});
@@ -1732,7 +1731,7 @@ public class Rules : MonoBehaviour {
 			}
 			// The bar scale maps experience 0..1000 onto 0..1 on the x axis. For example, 250
 			// experience gives a scale of 0.25.
-			ExpBar.GetComponent<RectTransform> ().localScale = new Vector3 (((float)GameData.experience) / 1000, 1, 1);
+			ExpBar.GetComponent<RectTransform> ().localScale = new Vector3 (GameData.experience / 1000, 1, 1);
 			// Experience never sits at or below zero. This keeps the bar from collapsing and keeps
 			// the >= 0 gate above true.
 			if(GameData.experience <= 0.01f){
@@ -1743,8 +1742,7 @@ public class Rules : MonoBehaviour {
 			// a level. The game stays paused until IncreaseBulletSpeed or IncreaseLuckSkill calls
 			// UnPause, or a level load (LoadingScreen.LoadLevel) does.
 			if (GameData.experience >= 1000) {
-				string lvlNum = "Level Up";
-				Analytics.CustomEvent (lvlNum, new Dictionary<string, object>
+				Analytics.CustomEvent ("Level Up", new Dictionary<string, object>
 				{
 					{ GameData.level.ToString (), GameData.nickname + " got level up."}
 				});
@@ -1915,9 +1913,9 @@ public class Rules : MonoBehaviour {
 				InnocentTimer -= Time.deltaTime;
 
 				// Sparing an innocent enemy pays 1 score and a 100-fame token after InnocentTimer,
-				// then restarts. do_once4 stops the reward repeating every frame, because
+				// then restarts. innocent_reward_paid stops the reward repeating every frame, because
 				// RestartLevel only shows a notification and the scene stays loaded.
-				if (InnocentTimer <= 0 && !Player.Dead && !Enemy.Dead && !do_once4) {
+				if (InnocentTimer <= 0 && !Player.Dead && !Enemy.Dead && !innocent_reward_paid) {
 					GameData.score += 1;
 					if (Enemy != null) {
 						FameGainLoss (Enemy.transform.position, 100, true);
@@ -1926,7 +1924,7 @@ public class Rules : MonoBehaviour {
 
 					GameObject.Find ("Cheer").GetComponent<AudioSource> ().Play ();
 
-					do_once4 = true;
+					innocent_reward_paid = true;
 				}
 			}
 			// Draw cases are: both shot at a non-innocent enemy, both misfired, either gun lost,
@@ -1970,22 +1968,22 @@ public class Rules : MonoBehaviour {
 			AbsorbingAmmo.text = "X " + GameData.absorbing_ammo;
 			InstantAmmo.text = "X " + GameData.instant_ammo;
 			AntigravAmmo.text = "X " + GameData.antigravity_ammo;
-			// The button label is written once per state through do_once_1 and do_once_2. After
-			// that it is left alone, so the translated text Translator puts there is not
-			// overwritten each frame.
+			// The button label is written once per state through buy_lives_label_set and
+			// continue_label_set. After that it is left alone, so the translated text Translator puts
+			// there is not overwritten each frame.
 			if(GameData.lives <= 0){
-				if(!do_once_1){
+				if(!buy_lives_label_set){
 					BuyLifeText.text = "BUY LIVES";
 					BuyLifeTextShadow.text = "BUY LIVES";
-					do_once_1 = true;
+					buy_lives_label_set = true;
 				}
 				Lifes.gameObject.SetActive (false);
 				LifesShadow.gameObject.SetActive (false);
 			} else {
-				if(!do_once_2){
+				if(!continue_label_set){
 					BuyLifeText.text = "CONTINUE";
 					BuyLifeTextShadow.text = "CONTINUE";
-					do_once_2 = true;
+					continue_label_set = true;
 				}
 				Lifes.gameObject.SetActive (true);
 				LifesShadow.gameObject.SetActive (true);
@@ -2130,7 +2128,7 @@ public class Rules : MonoBehaviour {
 		purchaseSound.Play ();
 		BulletShop.SetActive (false);
 		Canvas.SetActive (true);
-		do_once3 = false;
+		ammo_name_set = false;
 		CountAmmo ();
 		Translator.Translate ();
 	}
@@ -2177,32 +2175,32 @@ public class Rules : MonoBehaviour {
 		if (CurrentAmmoCounter != null && CurrentAmmoName != null) {
 			CurrentAmmoCounter.text = string.Empty;
 			if (GameData.equipped_ammo == "ExplosiveAmmo") {
-				// do_once3 sets the ammo name once per choice in the shop (CloseBulletShop clears
-				// it). Default ammo clears the name.
-				if (!do_once3) {
+				// ammo_name_set keeps the ammo name to one write per choice in the shop (CloseBulletShop
+				// clears it). Default ammo clears the name.
+				if (!ammo_name_set) {
 					CurrentAmmoName.text = "RAZOR AMMO";
-					do_once3 = true;
+					ammo_name_set = true;
 				}
 				CurrentAmmoCounter.text = GameData.razor_ammo.ToString ();
 			}
 			if (GameData.equipped_ammo == "AbsorbingAmmo") {
-				if (!do_once3) {
+				if (!ammo_name_set) {
 					CurrentAmmoName.text = "ABSORBING AMMO";
-					do_once3 = true;
+					ammo_name_set = true;
 				}
 				CurrentAmmoCounter.text = GameData.absorbing_ammo.ToString ();
 			}
 			if (GameData.equipped_ammo == "InstantAmmo") {
-				if (!do_once3) {
+				if (!ammo_name_set) {
 					CurrentAmmoName.text = "INSTANT AMMO";
-					do_once3 = true;
+					ammo_name_set = true;
 				}
 				CurrentAmmoCounter.text = GameData.instant_ammo.ToString ();
 			}
 			if (GameData.equipped_ammo == "AntigravAmmo") {
-				if (!do_once3) {
+				if (!ammo_name_set) {
 					CurrentAmmoName.text = "ANTIGRAV AMMO";
-					do_once3 = true;
+					ammo_name_set = true;
 				}
 				CurrentAmmoCounter.text = GameData.antigravity_ammo.ToString ();
 			}
