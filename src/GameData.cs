@@ -24,7 +24,7 @@ public class GameData : MonoBehaviour, IStoreListener {
 	public static int high_wave;
 	public static int lives;
 	public static int fame_tokens;
-	public static float fame_earned;
+	public static int fame_earned;
 	public static int deaths;
 	public static int kills;
 	public static int shots_made;

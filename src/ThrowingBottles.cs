@@ -21,7 +21,7 @@ public class ThrowingBottles : MonoBehaviour {
 	public float slowmotimer;
 	public float resettimer;
 
-	private bool level_change_happened;
+	private bool repeat_canvas_shown;
 	private bool everyplayshown;
 
 	// Use this for initialization
@@ -73,7 +73,7 @@ public class ThrowingBottles : MonoBehaviour {
 
 		if (throwTimer <= 0f) {
 			swosh.Play ();
-			GameObject clone = Instantiate (bottleToClone, transform.position, transform.rotation) as GameObject;
+			GameObject clone = Instantiate (bottleToClone, transform.position, transform.rotation);
 			// Random.Range with int arguments excludes the upper bound, so x width is 1, 2 or 3
 			// while height varies continuously.
 			clone.transform.localScale = new Vector3 (Random.Range (1, 4),Random.Range (1f, 1.5f), 1f);
@@ -108,9 +108,9 @@ public class ThrowingBottles : MonoBehaviour {
 			resettimer -= Time.deltaTime;
 			// The flag keeps the retry canvas from being re-enabled every frame once slow motion
 			// ends.
-			if (!level_change_happened) {
+			if (!repeat_canvas_shown) {
 				repeat_canvas.SetActive (true);
-				level_change_happened = true;
+				repeat_canvas_shown = true;
 			}
 		}
 	}

@@ -17,7 +17,7 @@ public class Token : MonoBehaviour {
 			GameObject.Find ("Coin").GetComponent<AudioSource>().Play();
 			Instantiate (token_particles, transform.position, transform.rotation);
 			GameData.fame_tokens += fame;
-			GameData.fame_earned = (int)GameData.fame_earned + fame;
+			GameData.fame_earned = GameData.fame_earned + fame;
 			Destroy (this.gameObject);
 		}
 
@@ -25,7 +25,7 @@ public class Token : MonoBehaviour {
 		if (coll.tag == "P_Bullet") {
 			GameData.UnlockAchievement(44);
 			GameData.fame_tokens += 25;
-			GameData.fame_earned = (int)GameData.fame_earned + 25;
+			GameData.fame_earned = GameData.fame_earned + 25;
 
 			if (GameObject.Find ("Fame")) {
 				GameObject.Find("Fame").GetComponent<Animator>().Play("GotFame");
