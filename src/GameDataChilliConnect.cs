@@ -350,7 +350,7 @@ public class GameDataChilliConnect : MonoBehaviour
     /// Sends only a UserName, leaving the account unregistered; the name is stored locally only
     /// after the server accepts it.
     /// </summary>
-    public void SetGuestDetails(string m_guestNickName)
+    public void SetGuestDetails(string guestNickName)
     {
         System.Action<SetPlayerDetailsRequest, SetPlayerDetailsResponse> SuccessDelegate =
        (SetPlayerDetailsRequest request, SetPlayerDetailsResponse response) =>
@@ -359,7 +359,7 @@ public class GameDataChilliConnect : MonoBehaviour
 
             // Written only on success, so a rejected name never reaches PlayerPrefs and is not
             // resent at the next login.
-            PlayerPrefs.SetString("UserName", m_guestNickName);
+            PlayerPrefs.SetString("UserName", guestNickName);
 
             m_gameData.enabled = true;
             m_menu.ClosePlayerScreen();
@@ -385,7 +385,7 @@ public class GameDataChilliConnect : MonoBehaviour
             };
 
         SetPlayerDetailsRequestDesc requestDesc = new SetPlayerDetailsRequestDesc();
-        requestDesc.UserName = m_guestNickName;
+        requestDesc.UserName = guestNickName;
 
         m_playerAccounts.SetPlayerDetails(requestDesc, SuccessDelegate, FailedDelegate);
     }
@@ -1059,7 +1059,7 @@ public class GameDataChilliConnect : MonoBehaviour
             m_menu.leaderboards_Hi_Scores_Player_Pos.text = response.GlobalRank.ToString();
             // The name shown comes from PlayerPrefs, not the response, and is empty if no user
             // name was saved.
-            m_menu.leaderboards_Hi_Scores_Player_Name.text = PlayerPrefs.GetString("UserName", string.Empty); ;
+            m_menu.leaderboards_Hi_Scores_Player_Name.text = PlayerPrefs.GetString("UserName", string.Empty);
             m_menu.leaderboards_Hi_Scores_Player_Score.text = response.Score.ToString();
         };
 
