@@ -154,8 +154,6 @@ void Start(){
     // change made elsewhere and reload the menu.
     menu_language = GameData.language_settings;
 
-    ready = true;
-
     // ChangeLanguage sets this flag and reloads the scene, so the reloaded menu reopens on the
     // settings screen. The flag is cleared at once so a later plain visit opens the main menu.
     if(GameData.language_switched == true){
@@ -166,49 +164,49 @@ void Start(){
 
         switch(GameData.language_settings){
             case "English":
-                language_settings_value.GetComponent<Text>().text = "ENGLISH";
+                language_settings_value.text = "ENGLISH";
                 break;
             case "Russian":
-                language_settings_value.GetComponent<Text>().text = "РУССКИЙ";
+                language_settings_value.text = "РУССКИЙ";
                 break;
             // An unset or unknown language falls back to the system language, with Russian shown
             // only for a Russian system and English for anything else.
             default:
                 if(Application.systemLanguage == SystemLanguage.Russian){
-                    language_settings_value.GetComponent<Text>().text = "РУССКИЙ";
+                    language_settings_value.text = "РУССКИЙ";
                 } else {
-                    language_settings_value.GetComponent<Text>().text = "ENGLISH";
+                    language_settings_value.text = "ENGLISH";
                 }
                 break;
         }
 
         switch(GameData.blood_settings){
             case "Enabled":
-                blood_settings_value.GetComponent<Text>().text = "ENABLED";
+                blood_settings_value.text = "ENABLED";
                 break;
             case "Disabled":
-                blood_settings_value.GetComponent<Text>().text = "DISABLED";
+                blood_settings_value.text = "DISABLED";
                 break;
             default:
-                blood_settings_value.GetComponent<Text>().text = "ENABLED";
+                blood_settings_value.text = "ENABLED";
                 break;
         }
 
         switch(GameData.audio_settings){
             case "Enabled":
-                audio_settings_value.GetComponent<Text>().text = "ENABLED";
+                audio_settings_value.text = "ENABLED";
                 break;
             case "NoSounds":
-                audio_settings_value.GetComponent<Text>().text = "MUTE SOUNDS";
+                audio_settings_value.text = "MUTE SOUNDS";
                 break;
             case "NoMusic":
-                audio_settings_value.GetComponent<Text>().text = "MUTE MUSIC";
+                audio_settings_value.text = "MUTE MUSIC";
                 break;
             case "Disabled":
-                audio_settings_value.GetComponent<Text>().text = "DISABLED";
+                audio_settings_value.text = "DISABLED";
                 break;
             default:
-                audio_settings_value.GetComponent<Text>().text = "ENABLED";
+                audio_settings_value.text = "ENABLED";
                 break;
         }
 
@@ -353,8 +351,7 @@ public void Register (){
                     m_gameDataChilliConnect.SetPlayerDetails(registration_player_name.text, registration_player_nickname.text, registration_player_email.text, registration_player_password.text);
                 }
             } else {
-                string error_message = "One or more of the provided fields were not correctly formatted. \n \n Name & NickName: 3-50 alpha, numeric, underscore or dash characters. \n Email: Unique email address. \n Password: 6 - 50 characters.";
-                ShowErrorMessage(error_message);
+                ShowErrorMessage("One or more of the provided fields were not correctly formatted. \n \n Name & NickName: 3-50 alpha, numeric, underscore or dash characters. \n Email: Unique email address. \n Password: 6 - 50 characters.");
             }
         } else {
             ShowErrorMessage("Your device is not connected to the internet. You can create a guest account and register with that account when connection is restored.");
@@ -435,8 +432,7 @@ public void Okay(){
             ClosePlayerScreen();
         }
     } else {
-        string error_message = "The provided field was not correctly formatted. \n \n NickName: 3-50 alpha, numeric, underscore or dash characters.";
-        ShowErrorMessage(error_message);
+        ShowErrorMessage("The provided field was not correctly formatted. \n \n NickName: 3-50 alpha, numeric, underscore or dash characters.");
     }
 }
 
@@ -631,47 +627,47 @@ public void Show_Settings(){
 
     switch(GameData.language_settings){
         case "English":
-            language_settings_value.GetComponent<Text>().text = "ENGLISH";
+            language_settings_value.text = "ENGLISH";
             break;
         case "Russian":
-            language_settings_value.GetComponent<Text>().text = "РУССКИЙ";
+            language_settings_value.text = "РУССКИЙ";
             break;
         default:
             if(Application.systemLanguage == SystemLanguage.Russian){
-                language_settings_value.GetComponent<Text>().text = "РУССКИЙ";
+                language_settings_value.text = "РУССКИЙ";
             } else {
-                language_settings_value.GetComponent<Text>().text = "ENGLISH";
+                language_settings_value.text = "ENGLISH";
             }
             break;
     }
 
     switch(GameData.blood_settings){
         case "Enabled":
-            blood_settings_value.GetComponent<Text>().text = "ENABLED";
+            blood_settings_value.text = "ENABLED";
             break;
         case "Disabled":
-            blood_settings_value.GetComponent<Text>().text = "DISABLED";
+            blood_settings_value.text = "DISABLED";
             break;
         default:
-            blood_settings_value.GetComponent<Text>().text = "ENABLED";
+            blood_settings_value.text = "ENABLED";
             break;
     }
 
     switch(GameData.audio_settings){
         case "Enabled":
-            audio_settings_value.GetComponent<Text>().text = "ENABLED";
+            audio_settings_value.text = "ENABLED";
             break;
         case "NoSounds":
-            audio_settings_value.GetComponent<Text>().text = "MUTE SOUNDS";
+            audio_settings_value.text = "MUTE SOUNDS";
             break;
         case "NoMusic":
-            audio_settings_value.GetComponent<Text>().text = "MUTE MUSIC";
+            audio_settings_value.text = "MUTE MUSIC";
             break;
         case "Disabled":
-            audio_settings_value.GetComponent<Text>().text = "DISABLED";
+            audio_settings_value.text = "DISABLED";
             break;
         default:
-            audio_settings_value.GetComponent<Text>().text = "ENABLED";
+            audio_settings_value.text = "ENABLED";
             break;
     }
 
@@ -693,22 +689,22 @@ public void ChangeLanguage(){
         case "English":
             GameData.language_settings = "Russian";
             menu_language = "Russian";
-            language_settings_value.GetComponent<Text>().text = "РУССКИЙ";
+            language_settings_value.text = "РУССКИЙ";
             break;
         case "Russian":
             GameData.language_settings = "English";
             menu_language = "English";
-            language_settings_value.GetComponent<Text>().text = "ENGLISH";
+            language_settings_value.text = "ENGLISH";
             break;
         default:
             if(Application.systemLanguage == SystemLanguage.Russian){
                 GameData.language_settings = "Russian";
                 menu_language = "Russian";
-                language_settings_value.GetComponent<Text>().text = "РУССКИЙ";
+                language_settings_value.text = "РУССКИЙ";
             } else {
                 GameData.language_settings = "English";
                 menu_language = "English";
-                language_settings_value.GetComponent<Text>().text = "ENGLISH";
+                language_settings_value.text = "ENGLISH";
             }
             break;
     }
@@ -722,15 +718,15 @@ public void ChangeBlood(){
     switch(GameData.blood_settings){
         case "Enabled":
             GameData.blood_settings = "Disabled";
-            blood_settings_value.GetComponent<Text>().text = "DISABLED";
+            blood_settings_value.text = "DISABLED";
             break;
         case "Disabled":
             GameData.blood_settings = "Enabled";
-            blood_settings_value.GetComponent<Text>().text = "ENABLED";
+            blood_settings_value.text = "ENABLED";
             break;
         default:
             GameData.blood_settings = "Enabled";
-            blood_settings_value.GetComponent<Text>().text = "ENABLED";
+            blood_settings_value.text = "ENABLED";
             break;
     }
     Translator.Translate();
@@ -744,26 +740,26 @@ public void ChangeMuted(){
     switch(GameData.audio_settings){
         case "Enabled":
             GameData.audio_settings = "NoSounds";
-            audio_settings_value.GetComponent<Text>().text = "MUTE SOUNDS";
+            audio_settings_value.text = "MUTE SOUNDS";
             break;
         case "NoSounds":
             PlayButtonSound();
             GameData.audio_settings = "NoMusic";
-            audio_settings_value.GetComponent<Text>().text = "MUTE MUSIC";
+            audio_settings_value.text = "MUTE MUSIC";
             break;
         case "NoMusic":
             GameData.audio_settings = "Disabled";
-            audio_settings_value.GetComponent<Text>().text = "DISABLED";
+            audio_settings_value.text = "DISABLED";
             break;
         case "Disabled":
             PlayButtonSound();
             GameData.audio_settings = "Enabled";
-            audio_settings_value.GetComponent<Text>().text = "ENABLED";
+            audio_settings_value.text = "ENABLED";
             break;
         default:
             PlayButtonSound();
             GameData.audio_settings = "Enabled";
-            audio_settings_value.GetComponent<Text>().text = "ENABLED";
+            audio_settings_value.text = "ENABLED";
             break;
     }
     print(GameData.audio_settings);
@@ -798,10 +794,10 @@ public void Show_Statistics(){
 	level.text = GameData.level.ToString();
 	score.text = GameData.high_score.ToString();
 	wave.text = GameData.high_wave.ToString();
-	shots.GetComponent<Text>().text = GameData.shots_made.ToString();
-	innocents.GetComponent<Text>().text = GameData.innocents_died.ToString();
-	deaths.GetComponent<Text>().text = GameData.deaths.ToString();
-	kills.GetComponent<Text>().text = GameData.kills.ToString();
+	shots.text = GameData.shots_made.ToString();
+	innocents.text = GameData.innocents_died.ToString();
+	deaths.text = GameData.deaths.ToString();
+	kills.text = GameData.kills.ToString();
 }
 
 public void Back_From_Statistics(){
