@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Menu jobs 1-16 (scene 1: Menu with GameDataChilliConnect) and the account and cloud rules under them.</summary>
+/// <summary>The menu (scene 1: Menu with GameDataChilliConnect) and the account and cloud rules under them.</summary>
 public class MenuTests
 {
 	const string Taken = "The supplied UserName has already been taken by another player.";
